@@ -615,9 +615,9 @@ namespace WPFExcelReport
             exAgent.Company = strCompany;
             exAgent.strExcelFile = strExcelFile;
 
-            // The parts are not zero-padded, e.g. 5 January 2024 gives "202415". The same stamp
-            // names both the saved file and the new sheet.
-            string strDateStamp = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            // Month and day are zero-padded, e.g. 5 January 2024 gives "20240105", so no two dates
+            // share a stamp. The same stamp names both the saved file and the new sheet.
+            string strDateStamp = DateTime.Now.ToString("yyyyMMdd");
             newName = "Warehouse\\成品仓统计" + strDateStamp + ".xls";
             newSheetName = strDateStamp;
 

@@ -67,7 +67,7 @@ namespace BatchMovSum.Tests
             return setUI;
         }
 
-        static string Stamp => DateTime.Now.Year.ToString() + DateTime.Now.Month + DateTime.Now.Day;
+        static string Stamp => DateTime.Now.ToString("yyyyMMdd");
 
         // Runs the export as GenerateReport does, reads back the saved workbook's new sheet, and
         // hands out the Excel that the agent used.
