@@ -170,8 +170,7 @@ namespace WPFExcelReport
         {
             try
             {
-                string strPrintType = "JustExcel";
-                GenerateReport(strPrintType);
+                GenerateReport("JustExcel");
             }
             catch (Exception oException)
             {
@@ -181,14 +180,12 @@ namespace WPFExcelReport
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-            string strPrintType = "DirectPrint";
-            GenerateReport(strPrintType);
+            GenerateReport("DirectPrint");
         }
 
         private void btnPrintPreview_Click(object sender, RoutedEventArgs e)
         {
-            string strPrintType = "OpenExcel";
-            GenerateReport(strPrintType);
+            GenerateReport("OpenExcel");
         }
 
         /// <summary>
@@ -201,8 +198,6 @@ namespace WPFExcelReport
         /// </summary>
         public void GenerateReport(string PrintType)
         {
-            Process[] pro = Process.GetProcessesByName("EXCEL");
-            string fileType = "EXCEL";
             using (LongOperation oRview = new LongOperation(this, "读取符合条件的记录"))
             {
                 // Each report call builds a fresh data object with its own Excel agent, keeps that
@@ -220,7 +215,7 @@ namespace WPFExcelReport
                 this.m_rpt.exAgent = m_DataX.exAgent;
 
                 //直接打印,调用父类的对象exAgent,传输到本类
-                this.m_rpt.WriteExcelReport(fileType);
+                this.m_rpt.WriteExcelReport("EXCEL");
             }
 
         }
