@@ -369,19 +369,17 @@ namespace WPFExcelReport
                     SetDefault(BATCHMOVSUMTable);
                     byte[] varbinary;
                     string strRstName;
-                    string strName = "";
                     foreach (DataRow drRow in BATCHMOVSUMTable.Rows)
                     {
-                        strName = "WBBBESCHICH";
                         // The text arrives as GB2312 bytes that were read as Latin-1 characters.
                         // ISO-8859-1 maps each character back to exactly one byte, so this
                         // recovers the raw bytes unchanged, and decoding them as GB2312 gives the
                         // readable Chinese description.
-                        varbinary = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(drRow[strName].ToString().Trim());
+                        varbinary = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(drRow["WBBBESCHICH"].ToString().Trim());
                         // The decoded string is usually shorter than the stored one, because each
                         // two-byte GB2312 character was held as two Latin-1 characters.
                         strRstName = System.Text.Encoding.GetEncoding("gb2312").GetString(varbinary);
-                        drRow[strName] = strRstName;
+                        drRow["WBBBESCHICH"] = strRstName;
                     }
 
 
@@ -403,19 +401,14 @@ namespace WPFExcelReport
 
         public DataSet BuildBATCH(DataRow dwUI)
         {
-            string contents = "查询完成";
             DataSet returnSet = new DataSet();
-            DataSet rdSet = new DataSet();
 
             try
             {
 
 
                 EventDispatcher.Instance.RaiseStatus("查询开始", StatusEventType.StartProgress);
-                rdSet.Clear();
-
-                rdSet = GetBATCHMOVSUM(dwUI);
-                returnSet.Merge(rdSet);
+                returnSet.Merge(GetBATCHMOVSUM(dwUI));
 
 
                 EventDispatcher.Instance.RaiseStatus("查询完成", StatusEventType.StopProgress);
