@@ -342,7 +342,7 @@ namespace WPFExcelReport
 
 
         }
-        public DataSet GetBATCHMOVSUM(DataRow dwABPOS)
+        public DataSet GetBATCHMOVSUM(DataRow dwUI)
         {
             DataSet returnSet = new DataSet();
             DataSet set4Return = new DataSet();
@@ -350,7 +350,7 @@ namespace WPFExcelReport
 
             // The batch number is trimmed here, so spaces typed around it never reach the LIKE
             // pattern.
-            string ShowBatchNO = dwABPOS["BATCHNO"].ToString().Trim();
+            string ShowBatchNO = dwUI["BATCHNO"].ToString().Trim();
 
             try
             {
@@ -519,11 +519,11 @@ namespace WPFExcelReport
                 int startRow = xStart;
                 int startCol = yStart;
 
-                //导入数据行从startRow起始，实际数据从diliverTable里面去
-                DataTable diliverTable = setSoruce.Tables["BATCHMOVSUM"];
+                //导入数据行从startRow起始，实际数据从BATCHMOVSUMTable里面去
+                DataTable BATCHMOVSUMTable = setSoruce.Tables["BATCHMOVSUM"];
                 // Rows go down one Excel row each. The column index is reset per row, so a row
                 // with 25 fields fills columns 1 to 25.
-                foreach (DataRow drRow in diliverTable.Rows)
+                foreach (DataRow drRow in BATCHMOVSUMTable.Rows)
                 {
                     //一行的起始列
                     startCol = yStart;
